@@ -48,7 +48,7 @@ public class MultiplayerLogic : MatchWinningLogic
 	{
 		// Duels end as a true draw; other modes break the tie by time per shot, and an equal time
 		// goes to the other player.
-		if (MatchInfo.LastMultiplayerType == MultiplayerType.Duel)
+		if (MatchInfo.LastMultiplayerType == MatchInfo.MultiplayerType.oneVsOne)
 		{
 			EndMatch (true, 0, WinReason.pureWin);
 		}

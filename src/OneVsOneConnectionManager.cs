@@ -120,7 +120,7 @@ public class OneVsOneConnectionManager : Photon.MonoBehaviour
             PhotonNetwork.JoinRoom(MatchInfo.LastRoomName);
         }
         else
-            if (MatchInfo.LastMultiplayerType == eMultiplayerType.OneVsOneWorld)
+            if (MatchInfo.LastMultiplayerType == MatchInfo.MultiplayerType.oneVsOne)
             {
                 // Matches only rooms whose "mti" property equals the current match type and that
                 // hold two players.

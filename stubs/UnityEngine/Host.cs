@@ -57,9 +57,21 @@ namespace UnityEngine
 				Field(target.GetType(), (string)namesAndValues[i]).SetValue(target, namesAndValues[i + 1]);
 		}
 
-		public static T Find<T>() where T : class
+		/// <summary>Reads a serialized or private field, as an inspector shows it.</summary>
+		public static T Get<T>(object target, string field)
 		{
-			return objects.Where(go => go.InScene && go.activeInHierarchy).Select(go => go.GetComponent<T>()).FirstOrDefault(c => c != null);
+			return (T)Field(target.GetType(), field).GetValue(target);
+		}
+
+		/// <summary>Components of a type on the scene's objects, active or not.</summary>
+		public static List<T> FindAll<T>()
+		{
+			return objects.Where(go => go.InScene).SelectMany(go => go.components.OfType<T>()).ToList();
+		}
+
+		public static T Find<T>()
+		{
+			return FindAll<T>().FirstOrDefault();
 		}
 
 		public static void Frame(float deltaTime = 0.02f)

@@ -21,6 +21,10 @@ namespace UnityEngine.UI
 
 namespace UnityEngine.SceneManagement
 {
+	/// <summary>The namespace is used by a script; scenes load through Application.LoadLevel.</summary>
+	public static class SceneManager
+	{
+	}
 }
 
 namespace TMPro

@@ -1,0 +1,6 @@
+[System.Serializable]
+public class LevelToLoad
+{
+	public int location;
+	public int levelNumber;
+}

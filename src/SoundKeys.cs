@@ -1,0 +1,4 @@
+namespace Sounds
+{
+	public enum SoundKeys { BallInHole }
+}
