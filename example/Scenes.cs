@@ -28,7 +28,7 @@ public static class Scenes
 	/// </summary>
 	public static bool RunUntil(Func<bool> condition, float seconds = 30f)
 	{
-		for (float t = 0; t < seconds && !condition(); t += 0.02f)
+		for (int frame = 0; frame < Math.Round(seconds / 0.02f) && !condition(); frame++)
 		{
 			Host.Frame();
 			System.Threading.Thread.Sleep(1);
