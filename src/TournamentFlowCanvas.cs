@@ -96,7 +96,7 @@ public class TournamentFlowCanvas : MonoBehaviour
 
 		// Both players derive the same room name.
 		int opponentId = ids[opponentSlot];
-		MatchInfo.LastRoomName = string.Format("tm {0} {1} {2} {3}", PhotonNetwork.room.name, myStage, Mathf.Min(UserInfo.ID, opponentId), Mathf.Max(UserInfo.ID, opponentId));
+		MatchInfo.LastRoomName = string.Format("tm {0} {1} {2} {3}", PhotonNetwork.room.name, myStage, System.Math.Min(UserInfo.ID, opponentId), System.Math.Max(UserInfo.ID, opponentId));
 		MatchInfo.LastTournamentOpponentId = opponentId;
 		Application.LoadLevel(SceneInfo.GameMultiplayerSceneIndex);
 	}

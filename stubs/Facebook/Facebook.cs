@@ -8,9 +8,7 @@ namespace Facebook.Unity
 {
 	public enum HttpMethod
 	{
-		GET,
-		POST,
-		DELETE
+		GET
 	}
 
 	public delegate void FacebookDelegate<T>(T result);

@@ -5,22 +5,19 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Force, Acceleration, Impulse }
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity;
 		public float drag;
-		public float mass = 1f;
 		public bool isKinematic;
 
-		/// <summary>Force and Acceleration act over one physics step of 0.02 s.</summary>
+		/// <summary>The mass is 1; Force and Acceleration act over one physics step of 0.02 s.</summary>
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
 		{
 			if (isKinematic)
 				return;
-			if (mode == ForceMode.Force || mode == ForceMode.Impulse)
-				force /= mass;
 			if (mode == ForceMode.Force || mode == ForceMode.Acceleration)
 				force *= 0.02f;
 			velocity += force;

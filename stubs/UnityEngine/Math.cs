@@ -40,7 +40,6 @@ namespace UnityEngine
 		public static Vector3 zero { get { return new Vector3(0, 0, 0); } }
 		public static Vector3 one { get { return new Vector3(1, 1, 1); } }
 		public static Vector3 up { get { return new Vector3(0, 1, 0); } }
-		public static Vector3 forward { get { return new Vector3(0, 0, 1); } }
 
 		public float magnitude { get { return Mathf.Sqrt(x * x + y * y + z * z); } }
 
@@ -100,8 +99,6 @@ namespace UnityEngine
 		public static float Sqrt(float f) { return (float)System.Math.Sqrt(f); }
 		public static float Sin(float f) { return (float)System.Math.Sin(f); }
 		public static float Cos(float f) { return (float)System.Math.Cos(f); }
-		public static float Max(float a, float b) { return System.Math.Max(a, b); }
-		public static float Min(float a, float b) { return System.Math.Min(a, b); }
 		public static float Clamp01(float f) { return f < 0 ? 0 : f > 1 ? 1 : f; }
 	}
 

@@ -44,9 +44,7 @@ namespace UnityEngine
 		{
 			GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
 			var map = new Dictionary<Object, Object>();
-			GameObject copy = Host.Clone(source, map);
-			copy.transform.SetParent(null);
-			Host.Activate(copy);
+			Host.Activate(Host.Clone(source, map));
 			return (T)map[original];
 		}
 
@@ -190,25 +188,7 @@ namespace UnityEngine
 
 	public class Behaviour : Component
 	{
-		bool enabledValue = true;
-
-		public bool enabled
-		{
-			get { return enabledValue; }
-			set
-			{
-				if (enabledValue == value)
-					return;
-				if (!value && enabledSent)
-				{
-					enabledSent = false;
-					Host.Send(this, "OnDisable");
-				}
-				enabledValue = value;
-				if (value)
-					Host.Wake(this);
-			}
-		}
+		public bool enabled = true;
 	}
 
 	public class MonoBehaviour : Behaviour

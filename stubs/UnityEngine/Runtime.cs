@@ -44,7 +44,6 @@ namespace UnityEngine
 	public static class Screen
 	{
 		public static int width = 1000;
-		public static int height = 600;
 	}
 
 	/// <summary>The host feeds the pointer: position, left button held, touch count.</summary>
@@ -139,7 +138,6 @@ namespace UnityEngine
 		}
 
 		public bool isDone { get { return done; } }
-		public byte[] bytes { get { return data; } }
 		public string text { get { return Encoding.UTF8.GetString(data); } }
 		public string error { get { return errorText; } }
 		public Texture texture { get { return new Texture { data = data }; } }
