@@ -42,7 +42,11 @@ public class Room
 	public void SetCustomProperties(Hashtable props)
 	{
 		customProperties.Merge(props);
-		Host.Later(() => Host.Broadcast("OnPhotonCustomRoomPropertiesChanged", props));
+		Host.Later(() =>
+		{
+			if (PhotonNetwork.room == this)
+				Host.Broadcast("OnPhotonCustomRoomPropertiesChanged", props);
+		});
 	}
 
 	internal void Join(PhotonPlayer p)
