@@ -223,19 +223,6 @@ namespace UnityEngine
 			objects.Remove(go);
 		}
 
-		internal static void DestroyComponent(Component c)
-		{
-			if (c.enabledSent)
-			{
-				c.enabledSent = false;
-				Send(c, "OnDisable");
-			}
-			if (c.awoken)
-				Send(c, "OnDestroy");
-			c.destroyed = true;
-			c.gameObject.components.Remove(c);
-		}
-
 		/// <summary>Copies an object with its children and components; references inside the copy point at the copies.</summary>
 		internal static GameObject Clone(GameObject source, Dictionary<Object, Object> map)
 		{

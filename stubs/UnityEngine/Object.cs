@@ -42,9 +42,8 @@ namespace UnityEngine
 
 		public static T Instantiate<T>(T original) where T : Object
 		{
-			GameObject source = original as GameObject ?? ((Component)(Object)original).gameObject;
 			var map = new Dictionary<Object, Object>();
-			Host.Activate(Host.Clone(source, map));
+			Host.Activate(Host.Clone((GameObject)(Object)original, map));
 			return (T)map[original];
 		}
 
@@ -55,20 +54,13 @@ namespace UnityEngine
 
 		public static void DestroyImmediate(Object obj)
 		{
-			if (obj == null)
-				return;
 			if (obj is GameObject go)
 				Host.DestroyTree(go);
-			else if (obj is Component c)
-				Host.DestroyComponent(c);
-			else
-				obj.destroyed = true;
 		}
 
 		public static void DontDestroyOnLoad(Object target)
 		{
-			GameObject go = target as GameObject ?? ((Component)target).gameObject;
-			go.transform.root.gameObject.keepOnLoad = true;
+			((GameObject)target).transform.root.gameObject.keepOnLoad = true;
 		}
 	}
 
