@@ -17,8 +17,8 @@ public static class Scenes
 		Host.Scenes[SceneInfo.PreloaderSceneIndex] = Preloader;
 		Host.Scenes[SceneInfo.MainMenuSceneIndex] = MainMenu;
 		Host.Scenes[SceneInfo.BoostersSceneIndex] = Boosters;
-		Host.Scenes[SceneInfo.GameSingleplayerSceneIndex] = Game;
-		Host.Scenes[SceneInfo.GameMultiplayerSceneIndex] = Game;
+		Host.Scenes[SceneInfo.GameSingleplayerSceneIndex] = () => Game();
+		Host.Scenes[SceneInfo.GameMultiplayerSceneIndex] = MultiplayerGame;
 		Host.Scenes[SceneInfo.TournamentFlowSceneIndex] = TournamentFlow;
 	}
 
@@ -177,9 +177,9 @@ public static class Scenes
 		return root;
 	}
 
-	static void Game()
+	static MatchManager Game()
 	{
-		Add<MatchManager>(Go("MatchManager"));
+		MatchManager matchManager = Add<MatchManager>(Go("MatchManager"));
 		Add<Level>(Go("Level"), "par", 3);
 		Add<CameraManager>(Go("Camera"), "rotationSpeed", 90f);
 		Add<CameraRotationInput>(Go("CameraRotationInput"));
@@ -215,15 +215,16 @@ public static class Scenes
 		Add<SuddenDeathPanel>(Go("SuddenDeathPanel"), "suddenDeathAnimator", Add<Animator>(Go("SuddenDeathAnimator")));
 		GameObject hints = Go("BoosterHintsPanel");
 		Add<BoosterHintsPanel>(hints, "myAnimator", Add<Animator>(hints), "hintText", Text(hints));
+		return matchManager;
+	}
 
-		if (MatchInfo.ItIsSingleplayer)
-			return;
-
+	/// <summary>The game scene with the connection managers, each on its own inactive object, the timer and the winner canvas.</summary>
+	static void MultiplayerGame()
+	{
+		MatchManager matchManager = Game();
 		Connecting();
-		if (MatchInfo.LastMultiplayerType == MatchInfo.MultiplayerType.tournament)
-			Add<TournamentConnectionManager>(Go("TournamentConnectionManager"));
-		else
-			Add<OneVsOneConnectionManager>(Go("OneVsOneConnectionManager"));
+		Host.Set(matchManager, "oneVsOneConnectionManager", Add<OneVsOneConnectionManager>(Go("OneVsOneConnectionManager", null, false)).gameObject,
+			"tournamentConnectionManager", Add<TournamentConnectionManager>(Go("TournamentConnectionManager", null, false)).gameObject);
 		Add<TournamentMatchTimer>(Go("TournamentMatchTimer"));
 		GameObject winner = Go("TournamentWinnerCanvas");
 		Add<TournamentWinnerCanvas>(winner, "canvasObject", Go("Canvas", winner, false), "winText", Text(winner));

@@ -2,13 +2,14 @@ using UnityEngine;
 
 /// <summary>
 /// Runs a match: whose turn it is, the shots and the end. Single player is always my turn and is
-/// played from the start; a multiplayer match starts once the room holds both players, and my shots
-/// and boosters are sent to the other client.
+/// played from the start; a multiplayer match starts once the room holds both players, and my shots,
+/// my boosters and the master's end by time are sent to the other client.
 /// </summary>
 public class MatchManager : MonoBehaviour
 {
 	const byte shotEventCode = 1;
 	const byte boosterEventCode = 2;
+	const byte timeOverEventCode = 3;
 
 	public static MatchManager Instance;
 	public static System.Action onTurnChanged;
@@ -17,6 +18,11 @@ public class MatchManager : MonoBehaviour
 
 	public PlayerInMatch MyPlayer { get; private set; }
 	public PlayerInMatch OtherPlayer { get; private set; }
+
+	[SerializeField]
+	private GameObject oneVsOneConnectionManager;
+	[SerializeField]
+	private GameObject tournamentConnectionManager;
 
 	MatchWinningLogic logic;
 	/// <summary>
@@ -38,6 +44,14 @@ public class MatchManager : MonoBehaviour
 		if (MatchInfo.ItIsSingleplayer)
 		{
 			logic = new SingleplayerLogic(MyPlayer);
+		}
+		else if (MatchInfo.LastMultiplayerType == MatchInfo.MultiplayerType.tournament)
+		{
+			tournamentConnectionManager.SetActive(true);
+		}
+		else
+		{
+			oneVsOneConnectionManager.SetActive(true);
 		}
 	}
 
@@ -193,8 +207,15 @@ public class MatchManager : MonoBehaviour
 				BallsManager.OtherBall.ActivateSpeedUpBooster();
 			}
 		}
+		else if (eventCode == timeOverEventCode && MatchIsPlayed)
+		{
+			MatchEnded(false, (int)content, MatchWinningLogic.WinReason.wonTournamentByTime);
+		}
 	}
 
+	/// <summary>
+	/// Only the master client's timer ends the match; the winner it chose reaches the other client.
+	/// </summary>
 	void TimeIsOver()
 	{
 		if (MatchIsPlayed)
@@ -210,6 +231,11 @@ public class MatchManager : MonoBehaviour
 	{
 		MatchIsPlayed = false;
 		GameInputController.IsEnabled = false;
+
+		if (winReason == MatchWinningLogic.WinReason.wonTournamentByTime && PhotonNetwork.isMasterClient)
+		{
+			PhotonNetwork.RaiseEvent(timeOverEventCode, winnerId, true, null);
+		}
 
 		bool iAmWinner = !itIsDraw && winnerId == MyPlayer.playerServerId;
 		string description = MatchWinningLogic.GetDescription(iAmWinner, winReason);

@@ -146,4 +146,27 @@ public class MatchTests : GameTest
 		Assert.Equal("0:00", Scenes.TextOf(InGameCanvas.Instance, "timerText"));
 		Assert.Equal(MatchWinningLogic.GetDescription(true, MatchWinningLogic.WinReason.wonTournamentByTime), Result());
 	}
+
+	[Fact]
+	public void WhenTheRivalIsMasterItsWinnerByTimeEndsTheMatchHere()
+	{
+		MatchInfo.LastRoomName = "tm flow 0 1 2";
+		JoinMatchRoom(MatchInfo.MultiplayerType.tournament);
+		PhotonPlayer rival = AddRival();
+		Host.Broadcast("OnApplicationPause", true);
+		Host.Broadcast("OnApplicationPause", false);
+		Assert.True(Scenes.RunUntil(() => MatchManager.MatchIsPlayed));
+		Assert.False(PhotonNetwork.isMasterClient);
+		RivalShot(rival);
+		for (int second = 0; second < 360; second++)
+			Host.Frame(1f);
+		Assert.Equal("0:00", Scenes.TextOf(InGameCanvas.Instance, "timerText"));
+		Assert.True(MatchManager.MatchIsPlayed);
+
+		// The rival's client, the master, chose me as the winner by time.
+		PhotonNetwork.OnEventCall(3, UserInfo.ID, rival.ID);
+		Assert.Equal(MatchWinningLogic.GetDescription(true, MatchWinningLogic.WinReason.wonTournamentByTime), Result());
+		Assert.True(Scenes.RunUntil(() => Application.loadedLevel == SceneInfo.TournamentFlowSceneIndex));
+		Assert.Equal(MatchInfo.TournamentStage.semiFinal, MatchInfo.LastTournamentStage);
+	}
 }

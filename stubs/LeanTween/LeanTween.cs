@@ -1,4 +1,4 @@
-// Stand-in for LeanTween: moveLocalY with a linear or elastic in-out ease, run each frame by a
+// Stand-in for LeanTween: moveLocalY with the elastic in-out ease, run each frame by a
 // hidden runner object that survives level loads.
 using System;
 using System.Collections.Generic;
@@ -8,7 +8,6 @@ using Object = UnityEngine.Object;
 
 public enum LeanTweenType
 {
-	linear,
 	easeInOutElastic
 }
 
@@ -16,11 +15,10 @@ public class LTDescr
 {
 	internal Transform target;
 	internal float from, to, time, elapsed;
-	LeanTweenType ease;
 
+	/// <summary>The elastic in-out ease is the only one here, and every tween eases with it.</summary>
 	public LTDescr setEase(LeanTweenType easeType)
 	{
-		ease = easeType;
 		return this;
 	}
 
@@ -35,8 +33,6 @@ public class LTDescr
 
 	float Ease(float t)
 	{
-		if (ease == LeanTweenType.linear)
-			return t;
 		float s = MathF.Sin((20 * t - 11.125f) * 2 * MathF.PI / 4.5f) / 2;
 		return t < 0.5f ? -MathF.Pow(2, 20 * t - 10) * s : MathF.Pow(2, 10 - 20 * t) * s + 1;
 	}

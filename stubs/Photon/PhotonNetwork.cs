@@ -35,7 +35,6 @@ public class Room
 	public int maxPlayers;
 	public Hashtable customProperties = new Hashtable();
 	public bool visible;
-	public bool open = true;
 
 	internal bool full => maxPlayers > 0 && playerCount >= maxPlayers;
 
@@ -140,7 +139,7 @@ public static class PhotonNetwork
 	{
 		return Send(() =>
 		{
-			Room r = rooms.FirstOrDefault(x => x.name == roomName && x.open && !x.full);
+			Room r = rooms.FirstOrDefault(x => x.name == roomName && !x.full);
 			if (r == null)
 				Host.Broadcast("OnPhotonJoinRoomFailed");
 			else
@@ -152,7 +151,7 @@ public static class PhotonNetwork
 	{
 		return Send(() =>
 		{
-			Room r = rooms.FirstOrDefault(x => x.visible && x.open && !x.full
+			Room r = rooms.FirstOrDefault(x => x.visible && !x.full
 				&& (expectedMaxPlayers == 0 || x.maxPlayers == expectedMaxPlayers)
 				&& (expectedCustomRoomProperties == null || expectedCustomRoomProperties.All(e => x.customProperties.TryGetValue(e.Key, out object v) && Equals(v, e.Value))));
 			if (r == null)

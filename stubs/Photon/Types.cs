@@ -50,9 +50,6 @@ public class RaiseEventOptions
 
 public enum DisconnectCause
 {
-	ExceptionOnConnect,
-	DisconnectByServerTimeout,
-	DisconnectByClientTimeout
 }
 
 public class PhotonStream

@@ -1,13 +1,11 @@
 // Stand-in for Unibill, the in-app billing plug-in: a fixed product listing, and purchases that
-// are always answered unpaid unless a test sets AnswerPaidForTests.
+// are always unpaid, so they complete nothing, unless a test sets AnswerPaidForTests.
 using System;
 using System.Linq;
 
 public enum UnibillState
 {
-	SUCCESS,
-	SUCCESS_WITH_ERRORS,
-	CRITICAL_ERROR
+	SUCCESS
 }
 
 public class PurchasableItem
@@ -25,12 +23,6 @@ public class PurchasableItem
 
 public class PurchaseEvent
 {
-	public PurchasableItem PurchasedItem;
-
-	public PurchaseEvent(PurchasableItem item)
-	{
-		PurchasedItem = item;
-	}
 }
 
 public static class Unibiller
@@ -50,7 +42,6 @@ public static class Unibiller
 
 	public static event Action<UnibillState> onBillerReady;
 	public static event Action<PurchaseEvent> onPurchaseCompleteEvent;
-	public static event Action<PurchasableItem> onPurchaseFailed;
 
 	public static void Initialise()
 	{
@@ -64,10 +55,7 @@ public static class Unibiller
 
 	public static void initiatePurchase(string id)
 	{
-		PurchasableItem item = GetPurchasableItemById(id);
 		if (AnswerPaidForTests)
-			onPurchaseCompleteEvent?.Invoke(new PurchaseEvent(item));
-		else
-			onPurchaseFailed?.Invoke(item);
+			onPurchaseCompleteEvent?.Invoke(new PurchaseEvent());
 	}
 }
