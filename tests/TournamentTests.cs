@@ -59,7 +59,8 @@ public class TournamentTests : GameTest
 
 		MatchInfo.LastTournamentStage = MatchInfo.TournamentStage.final;
 		Application.LoadLevel(SceneInfo.GameMultiplayerSceneIndex);
-		Assert.True(Scenes.RunUntil(() => Host.Get<GameObject>(TournamentWinnerCanvas.Instance, "canvasObject").activeSelf));
+		// 25 s of game time, then two server commands that take real time.
+		Assert.True(Scenes.RunUntil(() => Host.Get<GameObject>(TournamentWinnerCanvas.Instance, "canvasObject").activeSelf, 60f));
 		Assert.Equal("Your opponent seems to be lost.", Scenes.TextOf(TournamentWinnerCanvas.Instance, "winText"));
 		Assert.Equal(MatchInfo.TournamentStage.winner, MatchInfo.LastTournamentStage);
 	}
