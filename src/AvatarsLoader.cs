@@ -163,20 +163,22 @@ public class AvatarsLoader : MonoBehaviour {
 
 	IEnumerator LoadPictureEnumerator(string url, Action<Texture> callback)
 	{
-		WWW www = new WWW(url);
-		yield return www;
-		callback(www.texture);
+		using (WWW www = new WWW(url))
+		{
+			yield return www;
+			callback(www.texture);
+		}
 	}
 
 	void LoadPicture(string url, Action<Texture> callback)
 	{
 		FB.API(url, HttpMethod.GET, delegate (IGraphResult result) 
 		{
-			// On an API error no callback is invoked, so waiters stay pending and the in-flight
-			// flag is not reset.
+			// On an API error the waiters get noAvatar, which also ends the in-flight load.
 			if (result.Error != null)
 			{
 				Debug.LogError(result.Error.ToString());
+				callback(noAvatar);
 				return;
 			}
 

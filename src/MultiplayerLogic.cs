@@ -24,15 +24,19 @@ public class MultiplayerLogic : MatchWinningLogic
 		{
 			if (myPlayer.playerShots <= otherPlayer.playerShots)
 			{
-				if(!otherPlayer.playerBallInHole)
+				if(!otherPlayer.playerBallInHole || myPlayer.playerShots < otherPlayer.playerShots)
 				{
 					EndMatch(false, myPlayer.playerServerId, WinReason.pureWin);
 				}
 				else 
 				{
-					// Both holed with equal shots, since mine is not more than theirs.
+					// Both holed with equal shots.
 					EndWithDraw();
 				}
+			}
+			else if (otherPlayer.playerBallInHole)
+			{
+				EndMatch(false, otherPlayer.playerServerId, WinReason.pureWin);
 			}
 		}
 		else if (otherPlayer.playerBallInHole)

@@ -48,6 +48,7 @@ public class SentCommand {
 		}else{
 			url = url.Replace(token, newToken);
 		}
+		token = newToken;
 	}
 
 	public void MarkFailed(){

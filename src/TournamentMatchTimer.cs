@@ -43,7 +43,7 @@ public class TournamentMatchTimer : MonoBehaviour
         }
         else
         {
-            timerWasStarted = true;
+            shouldTryToStartTimerAgain = false;
             var myCustomProperties = new ExitGames.Client.Photon.Hashtable();
             myCustomProperties[tournamentTimeKey] = PhotonNetwork.time;
             PhotonNetwork.room.SetCustomProperties(myCustomProperties);

@@ -92,6 +92,33 @@ public class MatchTests : GameTest
 	}
 
 	[Fact]
+	public void BallsKnockedIntoTheHoleGoToTheFewerShots()
+	{
+		JoinMatchRoom(MatchInfo.MultiplayerType.oneVsOne);
+		PhotonPlayer rival = AddRival();
+		MyShot();
+		RivalShot(rival);
+		// My second shot knocks the rival's ball in, then drops in itself.
+		Shoot(0.3f);
+		Trigger<HoleController>(BallsManager.OtherBall);
+		Trigger<HoleController>(BallsManager.MyBall);
+		RestOf(BallsManager.MyBall);
+		Assert.Equal("It was pure loss.", Result());
+
+		// After a rejoin the rival plays first; its second shot knocks my ball in, then drops in itself.
+		Host.Broadcast("OnApplicationPause", true);
+		Host.Broadcast("OnApplicationPause", false);
+		Assert.True(Scenes.RunUntil(() => MatchManager.MatchIsPlayed));
+		RivalShot(rival);
+		MyShot();
+		PhotonNetwork.OnEventCall(1, new object[] { 0f, 0f, 1f, 0.3f, false }, rival.ID);
+		Trigger<HoleController>(BallsManager.MyBall);
+		Trigger<HoleController>(BallsManager.OtherBall);
+		RestOf(BallsManager.OtherBall);
+		Assert.Equal("It was pure win.", Result());
+	}
+
+	[Fact]
 	public void PureWinIsSavedAndTheRivalsBoosterIsShown()
 	{
 		JoinMatchRoom(MatchInfo.MultiplayerType.oneVsOne);
@@ -132,6 +159,8 @@ public class MatchTests : GameTest
 	[Fact]
 	public void AfterSixMinutesTheQuickerPlayerWinsByTime()
 	{
+		// Seven minutes in the menus first: the server clock is past the match's six minutes.
+		Host.Frame(420f);
 		MatchInfo.LastRoomName = "tm flow 0 1 2";
 		JoinMatchRoom(MatchInfo.MultiplayerType.tournament);
 		PhotonPlayer rival = AddRival();

@@ -48,4 +48,13 @@ public class ServerTests : GameTest
 		Assert.Equal(1, started);
 		Assert.Equal(0, saved);
 	}
+
+	[Fact]
+	public void EachNewTokenReplacesTheLastOne()
+	{
+		var command = new SentCommand("t1", "Profile?token=t1", result => { });
+		command.UpdateToken("t2");
+		command.UpdateToken("t3");
+		Assert.Equal("Profile?token=t3", command.url);
+	}
 }

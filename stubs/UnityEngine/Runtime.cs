@@ -93,7 +93,7 @@ namespace UnityEngine
 	}
 
 	/// <summary>A download: GET, or POST when there is a body; a coroutine that yields it waits until it is done.</summary>
-	public class WWW
+	public class WWW : IDisposable
 	{
 		static readonly HttpClient client = new HttpClient();
 
@@ -141,5 +141,11 @@ namespace UnityEngine
 		public string text { get { return Encoding.UTF8.GetString(data); } }
 		public string error { get { return errorText; } }
 		public Texture texture { get { return new Texture { data = data }; } }
+
+		/// <summary>Lets go of the downloaded bytes, as Unity frees the request's native buffer.</summary>
+		public void Dispose()
+		{
+			data = new byte[0];
+		}
 	}
 }
