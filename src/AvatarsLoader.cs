@@ -126,20 +126,20 @@ public class AvatarsLoader : MonoBehaviour {
 
 		// Set when a download for this id is already in flight; the new callback is queued and
 		// rides on it.
-		bool criqueFound = false;
+		bool requestFound = false;
 
 		for(int i = 0 ; i < avatarRequests.Count ; i++)
 		{
 			if(avatarRequests[i].userId == userId)
 			{
-				criqueFound = true;
+				requestFound = true;
 				break;
 			}
 		}
 
 		avatarRequests.Add(new AvatarRequest(userId, textureCallback));
 
-		if(criqueFound)
+		if(requestFound)
 			return;
 
 		// On completion, every queued request for this id is served and removed; i-- keeps the
@@ -183,8 +183,8 @@ public class AvatarsLoader : MonoBehaviour {
 			}
 
 			JSONNode nodeResult = JSON.Parse(result.RawResult);
-			string scoreJSON = nodeResult["data"]["url"].Value;
-			StartCoroutine(LoadPictureEnumerator(scoreJSON, callback));
+			string pictureURL = nodeResult["data"]["url"].Value;
+			StartCoroutine(LoadPictureEnumerator(pictureURL, callback));
 		});
 	}
 
