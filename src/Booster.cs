@@ -6,9 +6,7 @@ public class Booster : MonoBehaviour
 
 	void OnTriggerStay(Collider col)
 	{
-        Vector3 tmp = transform.forward;
-
 		// Runs every physics step while inside, so push scales with time spent in the trigger.
-		col.GetComponent<Rigidbody>().AddForce(tmp.normalized*boosterPower, ForceMode.Acceleration);
+		col.GetComponent<Rigidbody>().AddForce(transform.forward.normalized*boosterPower, ForceMode.Acceleration);
 	}
 }
